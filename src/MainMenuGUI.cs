@@ -601,6 +601,7 @@ public class MainMenuGUI : MonoBehaviour {
 
 	void SetCharacter() {
 		try {
+			CharacterMaterial.mainTexture = Characters[(int)State.Character].IngameTexture;
 		} catch(System.NullReferenceException e) { 
 			Debug.Log(e.Message);
 		} finally {

@@ -236,7 +236,7 @@ public class State : MonoBehaviour
 		
 		// The group index always advances, even when the next group stays locked or does not
 		// exist.
-		MenuGUIObjects.LevelGroup lg = MainMenuGUI.GetChapterData(MainMenuGUI.CurrentLevelGroup+1);
+		MenuGUIObjects.LevelGroup lg = MainMenuGUI.CurrentLevelGroup+1 < State.NumberOfGroups ? MainMenuGUI.GetChapterData(MainMenuGUI.CurrentLevelGroup+1) : null;
 		if(MainMenuGUI.CurrentLevelGroup+1 < State.NumberOfGroups && lg.LockState != MenuGUIObjects.LevelGroup.LockStates.unpurchased)
 		{
 			lg.LockState = MenuGUIObjects.LevelGroup.LockStates.unlocked;
