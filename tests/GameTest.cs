@@ -6,6 +6,11 @@ using Xunit;
 
 // Each test starts from a fresh engine, the example's scene list and the scripts' static state as a new run has it.
 public abstract class GameTest {
+	// The tests keep their saved preferences apart from a player's own.
+	static GameTest() {
+		System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", System.IO.Path.GetTempPath() + "game-tests");
+	}
+
 	protected GameTest() {
 		Host.Reset();
 		Scenes.Register();

@@ -15,7 +15,7 @@ namespace UnityEngine {
 			Host.Log.Add("quit");
 		}
 		public static void OpenURL(string url) => Host.Log.Add("url " + url);
-		public static string persistentDataPath => Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "/game-scripts").FullName;
+		public static string persistentDataPath => Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create) + "/game-scripts").FullName;
 		public static SystemLanguage systemLanguage {
 			get {
 				string lang = (Environment.GetEnvironmentVariable("LANG") ?? "") + "  ";
