@@ -6,11 +6,6 @@ using Xunit;
 using S = MainMenuGUI.GUIStateOptions;
 
 public class ChapterTests : GameTest {
-	static void Press(Rect r) {
-		Host.MouseDown(r.x + r.width / 2, r.y + r.height / 2);
-		Host.MouseUp(r.x + r.width / 2, r.y + r.height / 2);
-	}
-
 	static readonly Rect Icon = new Rect(362, 180, 300, 300);
 
 	[Fact]

@@ -26,10 +26,9 @@ public abstract class GameTest {
 	}
 
 	// The main menu, started and run for a frame.
-	protected static MainMenuGUI Menu() {
+	protected static void Menu() {
 		Host.Load(1);
 		Host.Frame();
-		return MainMenuGUI.instance;
 	}
 
 	// A level entered from the menu, as the level icons do it.
@@ -46,7 +45,10 @@ public abstract class GameTest {
 
 	// Presses and releases the mouse on the middle of what the last frame drew with that text, texture or style.
 	protected static void Tap(string what) {
-		Rect r = Drawn(what).rect;
+		Press(Drawn(what).rect);
+	}
+
+	protected static void Press(Rect r) {
 		Host.MouseDown(r.x + r.width / 2, r.y + r.height / 2);
 		Host.MouseUp(r.x + r.width / 2, r.y + r.height / 2);
 	}
