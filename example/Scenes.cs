@@ -174,7 +174,12 @@ public static class Scenes {
 		player.AddComponent<TrailRenderer>();
 		player.AddComponent<SphereCollider>().radius = .5f;
 		player.GetComponent<MeshRenderer>().sharedMaterial = CharacterMaterial;
-		player.AddComponent<PlayerController>();
+		PlayerController controller = player.AddComponent<PlayerController>();
+		controller.LaunchPower = 1;
+		controller.DotMesh = new Mesh { name = "Dot" };
+		controller.BarMesh = new Mesh { name = "Bar" };
+		controller.DotMaterial = new Material(Shader.Find("Transparent/Diffuse"));
+		controller.LineMaterial = new Material(Shader.Find("Transparent/Diffuse"));
 		GameObject playerCollider = Make("PlayerCollider", -8, 0, player.transform, false);
 		playerCollider.tag = "Player Collider";
 		playerCollider.AddComponent<SphereCollider>().radius = .5f;

@@ -8,6 +8,12 @@ public class LevelTests : GameTest {
 		return System.Array.Exists(SoundController.instance.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name.EndsWith(clip));
 	}
 
+	// Drags the mouse that many pixels from the screen's centre, as a player aims.
+	static void Launch(float dx, float dy) {
+		Host.MouseDown(512, 300);
+		Host.MouseUp(512 + dx, 300 + dy);
+	}
+
 	// Plays a level to its goal with that many lives left.
 	static void Win(int group, int index, int lives = 2) {
 		Play(group, index);
@@ -78,8 +84,14 @@ public class LevelTests : GameTest {
 	public void VortexTakesThePlayerInAndLoadsTheNextLevel() {
 		Play(0, 0);
 		Transform player = PlayerController.instance.transform, goal = GoalController.instance.transform;
-		player.position = new Vector3(7, 0, 0);
-		Host.Frame();
+		Launch(300, 0);
+		Host.Run(5);
+		Assert.True(PlayerController.instance.Stationary);
+		Launch(0, 0);
+		Assert.True(PlayerController.instance.Stationary);
+		Launch(300, 0);
+		Assert.Equal(new Vector3(Camera.mainCamera.orthographicSize, 0, 0), player.rigidbody.velocity);
+		Host.Run(2.1f);
 		Assert.Equal(2, ScoreController.instance.Score);
 		Assert.True(Sounding("Vortex Going In"));
 		Host.Run(2);
@@ -229,28 +241,31 @@ public class LevelTests : GameTest {
 	}
 
 	[Fact]
-	public void GuideShowsTheLastPathAndBuildsArcs() {
+	public void LostPlayerReturnsAndTheGuideShowsItsPathAndArcs() {
+		State.isRestart = true;
 		Play(0, 0);
+		PlayerController player = PlayerController.instance;
 		Behaviour text = Find("GuideText").transform.guiText;
 		Assert.False(text.enabled);
-		for (int i = 0; i < 25; i++) State.LastPlayerPositions.Add(new Vector3(i, 0, 0));
+		Launch(0, -300);
 		Host.Frame();
-		Assert.True(text.enabled);
-		PlayerController.instance.transform.position = Vector3.zero;
+		Assert.False(player.Stationary || player.IsAtStart() || text.enabled);
+		Assert.Equal(Mathf.PI / 2, State.lastLaunchAngle, 3);
+		Host.Run(2);
+		Assert.True(player.Stationary && player.IsAtStart() && text.enabled);
+		Assert.Equal("Bar", Host.Drawn[0].what);
+		float dot = Drawn("Dot").matrix.m13;
 		Host.Frame();
-		Assert.False(text.enabled);
+		Assert.NotEqual(dot, Drawn("Dot").matrix.m13);
 
-		State.DotMesh = new Mesh { name = "Dot" };
-		State.BarMesh = new Mesh { name = "Bar" };
-		State.DotMaterial = State.LineMaterial = new Material((Shader)null);
+		int count = State.LastPlayerPositions.Count;
 		Host.Drawn.Clear();
 		State.DrawLastPositions(3, Matrix4x4.identity);
-		Assert.Equal(new[] { "Bar", "Dot", "Dot", "Dot" }, Host.Drawn.ConvertAll(d => d.what));
-		Assert.Equal(new[] { 1, .88, .48, .08 }, Host.Drawn.ConvertAll(d => System.Math.Round(d.material.color.a, 2)));
+		Assert.Equal((count + 6) / 10, Host.Drawn.Count - 1);
+		for (int i = 1; i < Host.Drawn.Count; i++) Assert.Equal(1 - (10 * i - 7f) / count, Host.Drawn[i].material.color.a, 3);
 		State.ShowPath = false;
-		Host.Drawn.Clear();
-		State.DrawLastPositions(3, Matrix4x4.identity);
-		Assert.Empty(Host.Drawn);
+		Host.Frame();
+		Assert.Null(Drawn("Dot"));
 
 		Assert.Equal(240, State.CreateArc(1, 1, 10).triangles.Length);
 		Mesh full = State.CreateArc(1, 9, 10);

@@ -103,6 +103,11 @@ namespace UnityEngine {
 	public class Camera : Behaviour {
 		public float orthographicSize = 5;
 		public float aspect => (float)Screen.width / Screen.height;
+		// Orthographic: a pixel from the screen's centre is 2 * orthographicSize / Screen.height world units.
+		public Vector3 ScreenToWorldPoint(Vector3 p) {
+			float k = 2 * orthographicSize / Screen.height;
+			return transform.position + new Vector3((p.x - Screen.width / 2f) * k, (p.y - Screen.height / 2f) * k, p.z);
+		}
 		public static Camera mainCamera => Host.Comps().OfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.active && c.tag == "MainCamera");
 	}
 	public class FlareLayer : MonoBehaviour { }

@@ -44,6 +44,7 @@ namespace UnityEngine {
 		public static bool GetMouseButtonUp(int b) => b == 0 && Host.up;
 		public static bool GetKeyDown(string name) => Host.key == name;
 		public static float GetAxis(string name) => name == "Mouse X" ? Host.dx * .1f : 0;
+		public static Vector3 mousePosition => new Vector3(Host.mouse.x, Screen.height - Host.mouse.y, 0);
 	}
 
 	public static class Screen {

@@ -137,6 +137,7 @@ namespace UnityEngine {
 		public static float Cos(float f) => MathF.Cos(f);
 		public static float Asin(float f) => MathF.Asin(f);
 		public static float Acos(float f) => MathF.Acos(f);
+		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Sign(float f) => f >= 0 ? 1 : -1;
 		public static float Floor(float f) => MathF.Floor(f);
