@@ -78,9 +78,12 @@ public static class Program {
 		// A trail and a mesh on one object show the same bounds: the line is printed once.
 		List<string> objects = new List<string>();
 		foreach (Renderer renderer in UnityEngine.Object.FindObjectsOfType(typeof(Renderer)) as Renderer[]) {
+			if (!renderer.isVisible) {
+				continue;
+			}
 			Bounds bounds = renderer.bounds;
 			string shown = "object " + renderer.name + " " + Point(bounds.center) + "," + Point(bounds.size);
-			if (renderer.isVisible && !objects.Contains(shown)) {
+			if (!objects.Contains(shown)) {
 				objects.Add(shown);
 				Console.WriteLine(shown);
 			}
