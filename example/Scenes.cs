@@ -208,11 +208,10 @@ public static class Scenes {
 			cutscene.Actions.Add(new ActionListLink { body = new CameraAction { maxTime = 2, Position = new Vector3(8, 1, -10), Size = 3 } });
 			cutscene.Actions.Add(new ActionListLink { body = new StopAction { delay = .5f } });
 			Make("Worm", 6, 3).AddComponent<NpcBob>().enabled = false;
-		} else {
-			GameObject pan = Make("StartPan", 0, 0, null, false);
-			pan.AddComponent<StartPan>();
-			Make("BlackPlane", 0, 1, pan.transform);
 		}
+		GameObject pan = Make("StartPan", 0, 0, null, false);
+		pan.AddComponent<StartPan>();
+		Make("BlackPlane", 0, 1, pan.transform);
 
 		GameObject shrapnel = Make("Shrapnel", 0, 0);
 		shrapnel.AddComponent<Rigidbody>();

@@ -128,6 +128,7 @@ public class ChapterTests : GameTest {
 		Menu();
 		Tap("1-1");
 		Assert.Equal(2, Application.loadedLevel);
+		Assert.Empty(Host.Drawn);
 		AudioSource music = SoundController.instance.MusicTrack;
 		Assert.Equal("GB_Audio_Music_Comic1", music.clip.name);
 		GUITexture comic = Find("Comic0").GetComponent<GUITexture>();

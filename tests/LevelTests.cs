@@ -51,7 +51,7 @@ public class LevelTests : GameTest {
 		Assert.Equal(PlayView, Camera.mainCamera.transform.position);
 
 		Play(1, 24);
-		Assert.False(new GameObject().AddComponent<StartPan>().enabled);
+		Assert.False(Find("StartPan").GetComponent<StartPan>().enabled);
 	}
 
 	[Fact]
@@ -64,11 +64,11 @@ public class LevelTests : GameTest {
 		Assert.True(Find("Worm").GetComponent<NpcBob>().enabled);
 		Host.Run(1);
 		Assert.InRange(cam.transform.position.x, 3, 5);
-		Assert.InRange(cam.orthographicSize, 3.5f, 4.5f);
+		Assert.InRange(cam.orthographicSize, 4.5f, 5.5f);
 		Host.Run(2);
 		Assert.False(State.CutScenePlaying);
 		Assert.Equal(PlayView, cam.transform.position);
-		Assert.Equal(5, cam.orthographicSize);
+		Assert.Equal(-2.25f * cam.aspect + 11, cam.orthographicSize, 3);
 		Assert.True(GameGUIController.instance.gameObject.active);
 		Assert.True(PlayerController.instance.enabled);
 		Assert.True(ScoreController.instance.BossHealth.active);

@@ -79,6 +79,7 @@ namespace UnityEngine {
 			foreach (var g in objs.ToArray()) if (!g.transform.par && !g.keep) Kill(g);
 			level = index;
 			levelStart = Time.time;
+			Drawn.Clear();
 			building = true;
 			Scenes[index].build();
 			building = false;
