@@ -11,6 +11,7 @@ public class GameObjectButton : MonoBehaviour {
     public TextMesh ToolTipObject;
     public Vector3 ToolTipPosition;
     Vector3 StartPos;
+    bool hovered;
 
     void Awake() {
         // Random phase keeps buttons from bobbing in step.
@@ -25,14 +26,15 @@ public class GameObjectButton : MonoBehaviour {
             // 0.3 units of travel.
             transform.position = StartPos + amplitude * Vector3.up * Mathf.Sin((Time.time / Mathf.PI) + phase);
         }
-        // Whenever the mouse button is up the hover look and tooltip are cleared; OnMouseOver runs
-        // afterwards and re-applies them while hovered.
-        if (!Input.GetMouseButton(0)) {
+        // Whenever the mouse button is up and the button was not hovered since the last Update,
+        // the hover look and tooltip are cleared; OnMouseOver runs before Update while hovered.
+        if (!Input.GetMouseButton(0) && !hovered) {
             renderer.material.mainTexture = Normal;
             if (ToolTipObject) {
                 ToolTipObject.text = string.Empty;
             }
         }
+        hovered = false;
     }
 
     void OnMouseUpAsButton() {
@@ -40,6 +42,7 @@ public class GameObjectButton : MonoBehaviour {
     }
 
     void OnMouseOver() {
+        hovered = true;
         renderer.material.mainTexture = Hover;
         if (ToolTipObject) {
             ToolTipObject.text = ToolTipText;

@@ -12,6 +12,7 @@ public class GoalController : MonoBehaviour {
 	float Radius;
     public float PlayerSpeed;
     float StartAngle;
+    float EntryTime;
     float StartRadius;
     Vector3 StartScale;
 	float HoleScale;
@@ -36,6 +37,7 @@ public class GoalController : MonoBehaviour {
             // Score is set from points and remaining lives, less three, at the moment of entry.
             ScoreController.instance.Score = ScoreController.instance.Points - 3 + ScoreController.instance.Lives;
             player = obj.transform.parent;
+            EntryTime = Time.time;
             obj.collider.active = false;
             player.rigidbody.velocity = Vector3.zero;
             StartScale = player.localScale;
@@ -54,7 +56,7 @@ public class GoalController : MonoBehaviour {
         // the centre, independent of frame rate.
         if (player && Radius > 0) {
             transform.forward = Vector3.forward;
-            player.position = transform.position + Radius * new Vector3(Mathf.Cos(PlayerSpeed * Time.time + StartAngle), Mathf.Sin(PlayerSpeed * Time.time + StartAngle), 0);
+            player.position = transform.position + Radius * new Vector3(Mathf.Cos(PlayerSpeed * (Time.time - EntryTime) + StartAngle), Mathf.Sin(PlayerSpeed * (Time.time - EntryTime) + StartAngle), 0);
             player.right = (transform.position - player.position).normalized;
             // Player scale shrinks in proportion to the remaining radius, reaching zero at the
             // centre.

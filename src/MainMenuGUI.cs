@@ -452,6 +452,7 @@ public class MainMenuGUI : MonoBehaviour {
 
 	public void LoadLevelData(bool bReset = false) {
 		TotalScore = 0;
+		State.TotalLevelsCompleted = 0;
 		MaxScore = 0;
 		
 		if(bReset) {

@@ -73,6 +73,8 @@ public class SoundController : MonoBehaviour
 		if(Index >= 0)
 		{
 			foreach (AudioSource item in transform.GetComponents<AudioSource>()) 
+				if(item.clip == clips[Index] && item.isPlaying) return;
+			foreach (AudioSource item in transform.GetComponents<AudioSource>()) 
 			{
 				if(item.clip == clips[Index])
 				{
@@ -120,6 +122,7 @@ public class SoundController : MonoBehaviour
 		if(MusicTrack.clip.name != Name) 
 		{
 			MusicTrack.enabled = false;
+			pauseTime = 0;
 			int index = -1;
 			for (int i = 0; i < MusicTracks.Length; i++)
 			{
@@ -134,13 +137,14 @@ public class SoundController : MonoBehaviour
 				MusicTrack.clip = MusicTracks[index];
 			}
 		}
-		// A disabled or paused track restarts from pauseTime, so a track unpaused here resumes
-		// where it stopped.
+		// A paused track resumes here from pauseTime; a new or stopped track starts from the
+		// beginning.
 		if(!MusicTrack.enabled || isPaused)
 		{
 			MusicTrack.enabled =true;
 			isPaused =false;
 			MusicTrack.time = pauseTime;
+			pauseTime = 0;
 			MusicTrack.loop = loop;
 
 			MusicTrack.Play();
@@ -186,7 +190,7 @@ public class SoundController : MonoBehaviour
 	{
 		foreach (AudioSource item in GetComponents<AudioSource>()) 
 		{
-			if(item.clip.name == Name)
+			if(item.clip != null && item.clip.name == Name)
 			{
 				if(item.isPlaying)
 				{

@@ -26,6 +26,7 @@ public class State : MonoBehaviour
 
 	public static Material DotMaterial;
 	public static Material LineMaterial;
+	static List<Material> DotMaterials = new List<Material>();
 
 	public static System.DateTime LastSkipTime;
 
@@ -260,8 +261,9 @@ public class State : MonoBehaviour
 			// Later points are more transparent and smaller.
 			for (int i = start%10; i < LastPlayerPositions.Count; i+=10) 
 			{
-				// A material per dot lets each one take its own alpha.
-				Material Mat = new Material(DotMaterial);
+				// A material per dot lets each one take its own alpha; each is made once and reused.
+				if(DotMaterials.Count <= i/10) DotMaterials.Add(new Material(DotMaterial));
+				Material Mat = DotMaterials[i/10];
 				Color c = Mat.color;
 				c.a = (1-(float)i/(float)LastPlayerPositions.Count);
 				Mat.color=c;

@@ -92,6 +92,7 @@ public class LevelTests : GameTest {
 		Launch(300, 0);
 		Assert.Equal(new Vector3(Camera.mainCamera.orthographicSize, 0, 0), player.rigidbody.velocity);
 		Host.Run(2.1f);
+		Assert.InRange(player.position.x - goal.position.x, -1, -.9f);
 		Assert.Equal(2, ScoreController.instance.Score);
 		Assert.True(Sounding("Vortex Going In"));
 		Host.Run(2);
@@ -255,8 +256,10 @@ public class LevelTests : GameTest {
 		Assert.True(player.Stationary && player.IsAtStart() && text.enabled);
 		Assert.Equal("Bar", Host.Drawn[0].what);
 		float dot = Drawn("Dot").matrix.m13;
+		Material material = Drawn("Dot").material;
 		Host.Frame();
 		Assert.NotEqual(dot, Drawn("Dot").matrix.m13);
+		Assert.Same(material, Drawn("Dot").material);
 
 		int count = State.LastPlayerPositions.Count;
 		Host.Drawn.Clear();
