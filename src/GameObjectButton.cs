@@ -68,10 +68,10 @@ public class GameObjectButton : MonoBehaviour {
             ToolTipObject.text = string.Empty;
         }
         SoundController.instance.PlayClip("GB_Audio_Sound Effects_Button Press", 1);
-        ClickResponce();
+        ClickResponse();
     }
 
-    protected void ClickResponce() {
+    protected void ClickResponse() {
         // The action depends on the GameObject's name, so renaming a button in the scene changes
         // or removes its behaviour.
         switch (name) {

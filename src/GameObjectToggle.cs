@@ -29,7 +29,7 @@ public class GameObjectToggle : GameObjectButton {
     protected override void OnClick() {
         SoundController.instance.PlayClip("GB_Audio_Sound Effects_Button Press", 1);
         // The base click response flips the setting before it is read back here.
-        ClickResponce();
+        ClickResponse();
         if (StateOption == stateOptions.Audio) {
             Toggled = State.audioOn;
         }

@@ -258,11 +258,11 @@ public class MainMenuGUI : MonoBehaviour {
 					CurrentLevelGroup = -Mathf.RoundToInt(1f * LevelsDrawOffset / (Screen.width));
 				}
 			} else {
-				float a0 = .1f * (CurrentLevelGroup * Screen.width + LevelsDrawOffset);
-				if(a0 > 0) {
-					LevelsDrawOffset -= Mathf.CeilToInt(a0);
-				} else if (a0 < 0) {
-					LevelsDrawOffset -= Mathf.FloorToInt(a0);
+				float snapStep = .1f * (CurrentLevelGroup * Screen.width + LevelsDrawOffset);
+				if(snapStep > 0) {
+					LevelsDrawOffset -= Mathf.CeilToInt(snapStep);
+				} else if (snapStep < 0) {
+					LevelsDrawOffset -= Mathf.FloorToInt(snapStep);
 				}
 			}
 			if(LevelsDrawOffset < -(NumberOfGroups - 1) * Screen.width) {
@@ -297,24 +297,24 @@ public class MainMenuGUI : MonoBehaviour {
 			
 			for(int i = 0; i < NumberOfGroups; i++) {
 				GUI.DrawTexture(new Rect(LevelsDrawOffset + Screen.width * (i + .2f), Screen.height * .05f, Screen.width * .6f, Screen.height * .25f), MyLevels[i].Title());
-				Rect b0 = new Rect(LevelsDrawOffset + Screen.width * (i + .5f) - Screen.height * .25f, Screen.height * .3f, Screen.height * .5f, Screen.height * .5f);
-				GUI.DrawTexture(b0, MyLevels[i].Icon());
+				Rect iconRect = new Rect(LevelsDrawOffset + Screen.width * (i + .5f) - Screen.height * .25f, Screen.height * .3f, Screen.height * .5f, Screen.height * .5f);
+				GUI.DrawTexture(iconRect, MyLevels[i].Icon());
 				switch(MyLevels[i].LockState) {
 				case LevelGroup.LockStates.unlocked:
 					
-					if(GUI.Button(b0, string.Empty)) {
+					if(GUI.Button(iconRect, string.Empty)) {
 						SetGUIState(GUIStateOptions.Levels);
 						SoundController.instance.PlayClip("GB_Audio_Sound Effects_Button Press", 1f);
 					}
 					break;
 				case LevelGroup.LockStates.locked:
 					
-					if(GUI.Button(b0, string.Empty)) {
+					if(GUI.Button(iconRect, string.Empty)) {
 						SoundController.instance.PlayClip("GB_Audio_Sound Effects_Panels Close", .7f);
 					}
 					break;
 				case LevelGroup.LockStates.unpurchased:
-					if(GUI.Button(b0, string.Empty, BuyLockButton)) {
+					if(GUI.Button(iconRect, string.Empty, BuyLockButton)) {
 						SoundController.instance.PlayClip("GB_Audio_Sound Effects_Button Press", 1f);
 						MyLevels[i].SetLockState(LevelGroup.LockStates.unlocked);
 						Levels.Save(Application.persistentDataPath + "/Levels.xml");
@@ -334,10 +334,10 @@ public class MainMenuGUI : MonoBehaviour {
 				}
 			}
 			
-			int LD0 = CustomGUI.Radio(new Rect(Screen.width * .3f, Screen.height * .85f, Screen.width * .4f, Screen.height * .2f), NumberOfGroups, CurrentLevelGroup, IndicatorStyle);
+			int selectedGroup = CustomGUI.Radio(new Rect(Screen.width * .3f, Screen.height * .85f, Screen.width * .4f, Screen.height * .2f), NumberOfGroups, CurrentLevelGroup, IndicatorStyle);
 			
-			if(LD0 != CurrentLevelGroup) {
-				CurrentLevelGroup = LD0;
+			if(selectedGroup != CurrentLevelGroup) {
+				CurrentLevelGroup = selectedGroup;
 			}
 			
 			break;
@@ -376,17 +376,17 @@ public class MainMenuGUI : MonoBehaviour {
 			
 			for(int i = Characters.Length - 1; i >= 0; i--) {
 
-				Rect b0 = MiscMethods.ScreenPercentageToPixels(Characters[i].UnlockedScreenPos);
-				b0.y += Mathf.Cos(csTime) * 10f;
+				Rect characterRect = MiscMethods.ScreenPercentageToPixels(Characters[i].UnlockedScreenPos);
+				characterRect.y += Mathf.Cos(csTime) * 10f;
 				
 				if(Characters[i].Unlocked) {
-					GUI.DrawTexture(b0, Characters[i].CharacterTexture);
-					GUI.DrawTexture(new Rect(b0.x + (b0.width - Screen.width * .13f)/2f, Screen.height * .71f, Screen.width * .13f, Screen.width * .0325f), Characters[i].Name);
+					GUI.DrawTexture(characterRect, Characters[i].CharacterTexture);
+					GUI.DrawTexture(new Rect(characterRect.x + (characterRect.width - Screen.width * .13f)/2f, Screen.height * .71f, Screen.width * .13f, Screen.width * .0325f), Characters[i].Name);
 				} else {
-					GUI.DrawTexture(b0, instance.Characters[i].LockedTexture);
+					GUI.DrawTexture(characterRect, instance.Characters[i].LockedTexture);
 				}
 				
-				if(Characters[i].Unlocked && GUI.Button(b0, string.Empty)) {
+				if(Characters[i].Unlocked && GUI.Button(characterRect, string.Empty)) {
 					State.Character = (PlayerController.Characters)i;
 
 					Badger.renderer.sharedMaterial.mainTexture = Characters[i].IngameTexture;

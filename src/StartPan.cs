@@ -10,7 +10,7 @@ public class StartPan : MonoBehaviour
 	float TotalTime;
 	float skipTime = 0f;
 	
-	Vector3 FianlPosition = new Vector3(0,1,-10);
+	Vector3 FinalPosition = new Vector3(0,1,-10);
 	
 	Color colour = Color.black;
 	
@@ -65,7 +65,7 @@ public class StartPan : MonoBehaviour
 			}
 			else if(TotalTime > 4 && TotalTime < 5)
 			{
-				Camera.mainCamera.transform.position = Vector3.Lerp(badger.transform.position,FianlPosition,TotalTime-4) + Vector3.back*10;
+				Camera.mainCamera.transform.position = Vector3.Lerp(badger.transform.position,FinalPosition,TotalTime-4) + Vector3.back*10;
 				// Blends size from 3 at time 4 to CameraSize at time 5.
 				Camera.mainCamera.orthographicSize = (5-TotalTime)*3 +(TotalTime-4)*CameraSize;
 			}
@@ -106,7 +106,7 @@ public class StartPan : MonoBehaviour
 	void Stop()
 	{
 			Camera.mainCamera.orthographicSize = CameraSize;
-			Camera.mainCamera.transform.position = FianlPosition;
+			Camera.mainCamera.transform.position = FinalPosition;
 			enabled = false;
 			State.isBeforeStart =  false;
 			DimScreen.instance.Alpha =0;

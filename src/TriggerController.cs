@@ -38,12 +38,12 @@ public class TriggerController : MonoBehaviour {
 	IEnumerator SendMessageDelay(object[] parms)
 	{
 		string Message = (string) parms[0];
-		Transform Reciever = (Transform) parms[1];
+		Transform Receiver = (Transform) parms[1];
 		float Delay = (float) parms[2];
 
 		yield return new WaitForSeconds(Delay);
 
-		Reciever.SendMessage(Message);
+		Receiver.SendMessage(Message);
 
 		transform.renderer.enabled = false;
 		transform.collider.enabled = false;
