@@ -541,9 +541,9 @@ public class MainMenuGUI : MonoBehaviour {
 		instance.LanguageCamera.active = state == GUIStateOptions.LanguageSelect;
 		if(state == GUIStateOptions.Options || state == GUIStateOptions.Purhcase || state == GUIStateOptions.Media || state == GUIStateOptions.Credits){
 			DimScreen.instance.Alpha = .7f;
-			((MonoBehaviour)Camera.mainCamera.GetComponent("FlareLayer")).enabled = false;
+			((Behaviour)Camera.mainCamera.GetComponent("FlareLayer")).enabled = false;
 		} else if(state == GUIStateOptions.Start) {
-			((MonoBehaviour)Camera.mainCamera.GetComponent("FlareLayer")).enabled = true;
+			((Behaviour)Camera.mainCamera.GetComponent("FlareLayer")).enabled = true;
 			SoundController.instance.PlayTrack("GB_Audio_Music_Frontend Music Loop", true, .8f);
 			DimScreen.instance.Alpha = 0f;
 		}

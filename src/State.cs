@@ -103,7 +103,7 @@ public class State : MonoBehaviour
 	{
 		// A zero score means SaveLevel records no improvement for a skipped level.
 		ScoreController.instance.Score = 0;
-		LastSkipTime = System.DateTime.UtcNow;;
+		LastSkipTime = System.DateTime.UtcNow;
 		PlayerPrefs.SetString("LastSkip",LastSkipTime.ToString());
 		LoadNextLevel();
 	}
@@ -265,7 +265,7 @@ public class State : MonoBehaviour
 				if(DotMaterials.Count <= i/10) DotMaterials.Add(new Material(DotMaterial));
 				Material Mat = DotMaterials[i/10];
 				Color c = Mat.color;
-				c.a = (1-(float)i/(float)LastPlayerPositions.Count);
+				c.a = (1-(float)i/LastPlayerPositions.Count);
 				Mat.color=c;
 				
 				Matrix4x4 Matx = Matrix4x4.TRS((LastPlayerPositions[i])+ Vector3.back*9.5f,Quaternion.identity,Vector3.one*0.2f*c.a);
@@ -292,7 +292,7 @@ public class State : MonoBehaviour
 
 		// Arc length over radius gives radians, split evenly: radius 2, length 4, 10 segments
 		// gives 0.2 rad per segment.
-		float segmentLength = ArcLength/(float)(Radius*Segments);
+		float segmentLength = ArcLength/(Radius*Segments);
 		float currentRadians = 0;
 		 
 		

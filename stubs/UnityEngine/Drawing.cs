@@ -110,7 +110,7 @@ namespace UnityEngine {
 		}
 		public static Camera mainCamera => Host.Comps().OfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.active && c.tag == "MainCamera");
 	}
-	public class FlareLayer : MonoBehaviour { }
+	public class FlareLayer : Behaviour { }
 
 	public static class Graphics {
 		public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) => DrawMesh(mesh, Matrix4x4.TRS(position, rotation, Vector3.one), material, layer);
