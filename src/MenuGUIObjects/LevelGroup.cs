@@ -65,14 +65,14 @@ namespace MenuGUIObjects {
 
 		public void toXml(ref StringBuilder xml) {
 			string locked = LockState == LockStates.unlocked ? "False" : LockState == LockStates.locked ? "True" : "Buy";
-			xml.AppendFormat("<Group Name=\"{0}\" Icon=\"{1}\" Title=\"{2}\" Locked=\"{3}\" LevelsPerGroup=\"{4}\">\n", E(name), E(icon), E(title), locked, levels.Count);
+			xml.AppendFormat("<Group Name=\"{0}\" Icon=\"{1}\" Title=\"{2}\" Locked=\"{3}\" LevelsPerGroup=\"{4}\">\n", Escape(name), Escape(icon), Escape(title), locked, levels.Count);
 			foreach (LevelData l in levels) {
-				xml.AppendFormat("<Level Name=\"{0}\" Score=\"{1}\" isBoss=\"{2}\" UnlockRequirement=\"{3}\">{4}</Level>\n", E(l.Name), l.Score, l.isBoss ? 1 : 0, l.ScoreRequirement, E(l.Report));
+				xml.AppendFormat("<Level Name=\"{0}\" Score=\"{1}\" isBoss=\"{2}\" UnlockRequirement=\"{3}\">{4}</Level>\n", Escape(l.Name), l.Score, l.isBoss ? 1 : 0, l.ScoreRequirement, Escape(l.Report));
 			}
 			xml.Append("</Group>\n");
 		}
 
-		static string E(string s) {
+		static string Escape(string s) {
 			return SecurityElement.Escape(s);
 		}
 	}
