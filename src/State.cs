@@ -238,7 +238,7 @@ public class State : MonoBehaviour
 		// The group index always advances, even when the next group stays locked or does not
 		// exist.
 		MenuGUIObjects.LevelGroup lg = MainMenuGUI.CurrentLevelGroup+1 < State.NumberOfGroups ? MainMenuGUI.GetChapterData(MainMenuGUI.CurrentLevelGroup+1) : null;
-		if(MainMenuGUI.CurrentLevelGroup+1 < State.NumberOfGroups && lg.LockState != MenuGUIObjects.LevelGroup.LockStates.unpurchased)
+		if(lg != null && lg.LockState != MenuGUIObjects.LevelGroup.LockStates.unpurchased)
 		{
 			lg.LockState = MenuGUIObjects.LevelGroup.LockStates.unlocked;
 			MainMenuGUI.Levels.Save(Application.persistentDataPath+"/Levels.xml");
